@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Vuforia
+{
+	/// <summary>
+	/// All behaviour is inherited from CloudRecoAbstractBehaviour.
+	/// </summary>
+	public class CloudRecoBehaviour : CloudRecoAbstractBehaviour
+    { }
+}
