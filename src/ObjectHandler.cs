@@ -38,6 +38,8 @@ public class ObjectHandler : MonoBehaviour {
 		EasyTouch.On_PinchOut+= new EasyTouch.PinchOutHandler(OnPinchOut);
 		EasyTouch.On_Twist+= new EasyTouch.TwistHandler(OnTwist);
 		EasyTouch.On_DoubleTap+= new EasyTouch.DoubleTapHandler(OnDoubleTap);
+		EasyTouch.On_PinchStart+= new EasyTouch.PinchStartHandler(OnPichStart);
+		EasyTouch.On_PinchEnd+= new EasyTouch.PinchEndHandler(OnPichEnd);
 
 	}
 	void OnDisable(){
@@ -49,6 +51,8 @@ public class ObjectHandler : MonoBehaviour {
 		EasyTouch.On_PinchOut-= new EasyTouch.PinchOutHandler(OnPinchOut);
 		EasyTouch.On_Twist-= new EasyTouch.TwistHandler(OnTwist);
 		EasyTouch.On_DoubleTap-= new EasyTouch.DoubleTapHandler(OnDoubleTap);
+		EasyTouch.On_PinchStart-= new EasyTouch.PinchStartHandler(OnPichStart);
+		EasyTouch.On_PinchEnd-= new EasyTouch.PinchEndHandler(OnPichEnd);
 
 	}
 	void OnDestroy(){
@@ -60,6 +64,8 @@ public class ObjectHandler : MonoBehaviour {
 		EasyTouch.On_PinchOut-= new EasyTouch.PinchOutHandler(OnPinchOut);
 		EasyTouch.On_Twist-= new EasyTouch.TwistHandler(OnTwist);
 		EasyTouch.On_DoubleTap-= new EasyTouch.DoubleTapHandler(OnDoubleTap);
+		EasyTouch.On_PinchStart-= new EasyTouch.PinchStartHandler(OnPichStart);
+		EasyTouch.On_PinchEnd-= new EasyTouch.PinchEndHandler(OnPichEnd);
 	}
 	public void InitStamp(){ 
 		StartCoroutine (init ());		
