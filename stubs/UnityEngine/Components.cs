@@ -54,7 +54,7 @@ namespace UnityEngine
 	/// </summary>
 	public class Texture2D : Texture
 	{
-		static readonly byte[] framebuffer = new byte[720 * 1280 * 3];
+		static readonly byte[] framebuffer = new byte[Screen.width * Screen.height * 3];
 		byte[] pixels;
 
 		public Texture2D(int width, int height, TextureFormat format, bool mipChain)
