@@ -39,15 +39,14 @@ namespace UnityEngine
 		{
 			time += Time.deltaTime;
 			frameCount++;
+			List<Behaviour> behaviours = new List<Behaviour>();
 			foreach (GameObject go in objects.ToArray())
 			{
 				Rigidbody rb = go.GetComponent<Rigidbody>();
 				if (rb != null && go.activeInHierarchy)
 					go.transform.position += rb.velocity * Time.deltaTime;
-			}
-			List<Behaviour> behaviours = new List<Behaviour>();
-			foreach (GameObject go in objects.ToArray())
 				behaviours.AddRange(go.GetComponents<Behaviour>());
+			}
 			foreach (Behaviour b in behaviours)
 			{
 				if (b.on && !b.started)
