@@ -289,8 +289,15 @@ public class GameController : MonoBehaviour
 				photoGUI.photoButton.normalSprite = "Main-CameraButton";
 				photoGUI.photoSprite.width = 560;
 				photoGUI.photoSprite.height = 520;
-				// Restarts the live camera that TakePhotoButton stopped when the photo was frozen.
+				// Restarts the live camera that TakePhotoButton stopped when the photo was frozen,
+				// and shows it, the torch and the flash button again as a retake does.
 				CameraDevice.Instance.Start();
+				photoGUI.photoPlanes[1].enabled = false;
+				photoGUI.photoPlanes[0].enabled = true;
+				if(CameraDevice.Instance.SetFlashTorchMode(isFlash))
+				{
+					photoGUI.flashButton.SetActive(true);
+				}
 				break;
 			case 2:
 				index--;
@@ -648,6 +655,11 @@ public class GameController : MonoBehaviour
 			Debug.Log(photoArea);
 			_photo.ReadPixels(photoArea,0,0);
 			_photo.Apply();
+			// Frees the previous capture, unless it is the photo that the sticker step shows.
+			if(photo != photoElements.renders[1].mainTexture)
+			{
+				Destroy(photo);
+			}
 			photo = _photo;
 			navButtons[0].SetActive(true);
 			marqueGUI.menu.SetActive(false);
@@ -708,9 +720,9 @@ public class GameController : MonoBehaviour
 			photoGUI.frontPhoto.SetActive(true);
 			photoGUI.photoPlanes[1].enabled = false;
 			photoGUI.photoPlanes[0].enabled = true;
-			// SetFlashTorchMode(false) also turns the torch off. Its result decides whether the
-			// device offers a flash button at all.
-			if(CameraDevice.Instance.SetFlashTorchMode(false))
+			// SetFlashTorchMode(isFlash) keeps the torch as the user set it. Its result
+			// decides whether the device offers a flash button at all.
+			if(CameraDevice.Instance.SetFlashTorchMode(isFlash))
 			{
 				photoGUI.flashButton.SetActive(true);
 			}
@@ -737,6 +749,7 @@ public class GameController : MonoBehaviour
 		}
 		// Switching between the front and back camera resets the torch to off. The flash button is
 		// shown only if the new camera accepts torch mode.
+		isFlash = false;
 		if(CameraDevice.Instance.SetFlashTorchMode(false))
 		{
 			photoGUI.flashButton.SetActive(true);

@@ -15,6 +15,7 @@ public class Share : MonoBehaviour {
 		screenTexture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 		screenTexture.Apply();
 		dataToSave = screenTexture.EncodeToPNG();
+		Destroy(screenTexture);
 		// The name has a resolution of one second, so two captures in the same second write to the
 		// same file.
 		destination = System.IO.Path.Combine(Application.persistentDataPath, System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");
@@ -36,7 +37,7 @@ public void ShareButton(string text){
 		intentObject.Call<AndroidJavaObject> ("putExtra",intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
 		intentObject.Call<AndroidJavaObject> ("putExtra",intentClass.GetStatic<string>("EXTRA_TEXT"), text );
 
-		intentObject.Call<AndroidJavaObject> ("setType", "image/jpeg");
+		intentObject.Call<AndroidJavaObject> ("setType", "image/png");
 
 		AndroidJavaClass unity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject> ("currentActivity");

@@ -127,6 +127,7 @@ public class JobTests
 		for (int step = 3; step >= 0; step--)
 			Assert.Equal(new[] { menus[step] }, menus.Where(Run("tap Return").Contains));
 		Assert.DoesNotContain("button Return", host.Screen());
+		Assert.Contains("plane BackgroundPlane CameraFrame", host.Screen());
 	}
 
 	[Fact]
@@ -240,7 +241,7 @@ public class JobTests
 	{
 		ToStep(4);
 		Run("tap Share");
-		Assert.Contains("putExtra(EXTRA_STREAM, file://) putExtra(EXTRA_TEXT, ¡Mira mi selfie!) setType(image/jpeg)", output);
+		Assert.Contains("putExtra(EXTRA_STREAM, file://) putExtra(EXTRA_TEXT, ¡Mira mi selfie!) setType(image/png)", output);
 		Run("tap Screenshot", "tap Share");
 		Assert.Equal(new[] { 720, 1280 }, PngSize(Regex.Match(output, "EXTRA_STREAM, file://(/[^)]+)").Groups[1].Value));
 	}

@@ -43,6 +43,14 @@ namespace UnityEngine
 			return copy;
 		}
 
+		/// <summary>
+		/// Frees the object, so it equals null from then on. Only textures are passed to it here.
+		/// </summary>
+		public static void Destroy(Object obj)
+		{
+			obj.destroyed = true;
+		}
+
 		static GameObject Copy(GameObject original, Dictionary<Object, Object> map)
 		{
 			GameObject copy = new GameObject(original.name);
