@@ -38,8 +38,8 @@ public class ObjectHandler : MonoBehaviour {
 		EasyTouch.On_PinchOut+= new EasyTouch.PinchOutHandler(OnPinchOut);
 		EasyTouch.On_Twist+= new EasyTouch.TwistHandler(OnTwist);
 		EasyTouch.On_DoubleTap+= new EasyTouch.DoubleTapHandler(OnDoubleTap);
-		EasyTouch.On_PinchStart+= new EasyTouch.PinchStartHandler(OnPichStart);
-		EasyTouch.On_PinchEnd+= new EasyTouch.PinchEndHandler(OnPichEnd);
+		EasyTouch.On_PinchStart+= new EasyTouch.PinchStartHandler(OnPinchStart);
+		EasyTouch.On_PinchEnd+= new EasyTouch.PinchEndHandler(OnPinchEnd);
 
 	}
 	void OnDisable(){
@@ -51,8 +51,8 @@ public class ObjectHandler : MonoBehaviour {
 		EasyTouch.On_PinchOut-= new EasyTouch.PinchOutHandler(OnPinchOut);
 		EasyTouch.On_Twist-= new EasyTouch.TwistHandler(OnTwist);
 		EasyTouch.On_DoubleTap-= new EasyTouch.DoubleTapHandler(OnDoubleTap);
-		EasyTouch.On_PinchStart-= new EasyTouch.PinchStartHandler(OnPichStart);
-		EasyTouch.On_PinchEnd-= new EasyTouch.PinchEndHandler(OnPichEnd);
+		EasyTouch.On_PinchStart-= new EasyTouch.PinchStartHandler(OnPinchStart);
+		EasyTouch.On_PinchEnd-= new EasyTouch.PinchEndHandler(OnPinchEnd);
 
 	}
 	void OnDestroy(){
@@ -64,8 +64,8 @@ public class ObjectHandler : MonoBehaviour {
 		EasyTouch.On_PinchOut-= new EasyTouch.PinchOutHandler(OnPinchOut);
 		EasyTouch.On_Twist-= new EasyTouch.TwistHandler(OnTwist);
 		EasyTouch.On_DoubleTap-= new EasyTouch.DoubleTapHandler(OnDoubleTap);
-		EasyTouch.On_PinchStart-= new EasyTouch.PinchStartHandler(OnPichStart);
-		EasyTouch.On_PinchEnd-= new EasyTouch.PinchEndHandler(OnPichEnd);
+		EasyTouch.On_PinchStart-= new EasyTouch.PinchStartHandler(OnPinchStart);
+		EasyTouch.On_PinchEnd-= new EasyTouch.PinchEndHandler(OnPinchEnd);
 	}
 	public void InitStamp(){ 
 		StartCoroutine (init ());		
@@ -92,10 +92,10 @@ public class ObjectHandler : MonoBehaviour {
 	void EnableStamp(bool isEnable){
 		c.enabled = isEnable;
 	}
-	void OnPichStart(Gesture gesture){
+	void OnPinchStart(Gesture gesture){
 		isPinch = true;
 	}
-	void OnPichEnd(Gesture gesture){
+	void OnPinchEnd(Gesture gesture){
 		isPinch = false;
 	}
 	void OnPinchIn(Gesture gesture){
