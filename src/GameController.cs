@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using System.IO;
 using System.Collections;
 using System.Collections.Generic;
 using Vuforia;
@@ -171,10 +170,8 @@ public class GameController : MonoBehaviour
 		// The text asset must hold three name groups separated by a line of "///". Fewer than
 		// three groups makes nameGroups[1] or nameGroups[2] throw. Inside each group, one name per
 		// line, split on '\n' only.
-		StringReader reader = new StringReader(data.text);
 		string[] sep = {"\n///\n"};
-		string[] nameGroups = reader.ReadToEnd().Split(sep,StringSplitOptions.None);
-		reader.Close();
+		string[] nameGroups = data.text.Split(sep,StringSplitOptions.None);
 
 
 		stampsNames = nameGroups[0].Split("\n"[0]);
@@ -808,7 +805,6 @@ public class GameController : MonoBehaviour
 	
 	public void ColorCorrector()
 	{
-		Color c = new Color(1,1,1,0);
 		if(stampGUI.ccSlider.value > 0.5f)
 		{
 			// This maps the slider, which runs from 0 to 1 and centres on 0.5, to brightness.
