@@ -174,9 +174,9 @@ public class GameController : MonoBehaviour
 		string[] nameGroups = data.text.Split(sep,StringSplitOptions.None);
 
 
-		stampsNames = nameGroups[0].Split("\n"[0]);
-		filterNames = nameGroups[1].Split("\n"[0]);
-		marquesNames = nameGroups[2].Split("\n"[0]);
+		stampsNames = nameGroups[0].Split('\n');
+		filterNames = nameGroups[1].Split('\n');
+		marquesNames = nameGroups[2].Split('\n');
 		// A value of -1 means no frame is chosen. ScrollButton compares it with bp.i, so it must
 		// differ from every real frame index.
 		marqueGUI.marqueIndex = -1;
